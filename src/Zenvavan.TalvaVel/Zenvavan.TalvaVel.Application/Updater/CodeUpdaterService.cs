@@ -18,11 +18,11 @@ namespace Zenvavan.TalvaVel.Application
     public class CodeUpdaterService : IUpdaterService
     {
         #region Field
-        private static IUpdater codeUPD;
+        private static IUpdater updater;
         private readonly Document doc;
         #endregion
 
-        private void Code2(UpdaterData data)
+        private void UpdateCategory(UpdaterData data)
         {
             IOperator op = new Operator();
             var ids = data.GetModifiedElementIds();
@@ -189,10 +189,10 @@ namespace Zenvavan.TalvaVel.Application
                 e => e.GuidValue == ListOfParameters.Get.RoomCodeRenewed.Guid);
             if (parameter != null)
             {
-                codeUPD = new Updater(a.ActiveAddInId, ChangePriority.Views, Code2,
+                updater = new Updater(a.ActiveAddInId, ChangePriority.Views, UpdateCategory,
                     "TalvaVel_code", new Guid("0E31DCE7-F1D1-4F8C-8C6B-F62D609BCC3D"));
-                UpdaterRegistry.RegisterUpdater(codeUPD);
-                UpdaterId updaterId = codeUPD.GetUpdaterId();
+                UpdaterRegistry.RegisterUpdater(updater);
+                UpdaterId updaterId = updater.GetUpdaterId();
                 ElementCategoryFilter categoryFilter = new ElementCategoryFilter(BuiltInCategory.OST_Areas);
                 UpdaterRegistry.AddTrigger(updaterId, categoryFilter, Element.GetChangeTypeParameter(parameter.Id));
                 UpdaterRegistry.SetIsUpdaterOptional(updaterId, true);
@@ -201,9 +201,9 @@ namespace Zenvavan.TalvaVel.Application
 
         public void UnregisterUpdater()
         {
-            if (codeUPD != null && UpdaterRegistry.IsUpdaterRegistered(codeUPD?.GetUpdaterId()))
+            if (updater != null && UpdaterRegistry.IsUpdaterRegistered(updater.GetUpdaterId()))
             {
-                UpdaterRegistry.UnregisterUpdater(codeUPD.GetUpdaterId());
+                UpdaterRegistry.UnregisterUpdater(updater.GetUpdaterId());
             }
         }
 
@@ -217,8 +217,8 @@ namespace Zenvavan.TalvaVel.Application
                 iter.Reset();
                 while (iter.MoveNext())
                 {
-                    InternalDefinition i = (InternalDefinition)iter.Key;
-                    if (doc.GetElement(i.Id) is SharedParameterElement e)
+                    InternalDefinition definition = (InternalDefinition)iter.Key;
+                    if (doc.GetElement(definition.Id) is SharedParameterElement e)
                     {
                         elements.Add(e);
                     }
