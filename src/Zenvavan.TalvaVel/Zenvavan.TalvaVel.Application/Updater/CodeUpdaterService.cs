@@ -105,16 +105,16 @@ namespace Zenvavan.TalvaVel.Application
                                         value = cat.Name;
                                         foreach (ElementId id in ids)
                                         {
-                                            Parameter pc = null;
+                                            Parameter pcat = null;
                                             if (e1.Id != id && doc.GetElement(id) is Element e2)
                                             {
-                                                pc = e2.GetParameter2(ListOfParameters.Get.RoomCategoryRenewed.Guid);
+                                                pcat = e2.GetParameter2(ListOfParameters.Get.RoomCategoryRenewed.Guid);
                                             }
                                             else
                                             {
-                                                pc = p_category;
+                                                pcat = p_category;
                                             }
-                                            pc?.Set(value);
+                                            pcat?.Set(value);
                                         }
                                     }
                                     else if (doc.ActiveView is ViewSchedule) //В остольных случаях показать пользователем окно со списком категорий для выбора
@@ -126,20 +126,20 @@ namespace Zenvavan.TalvaVel.Application
                                             value = wCodeList.SelCategory.Name;
                                             foreach (ElementId id in ids)
                                             {
-                                                Parameter pa = null;
-                                                Parameter pc = null;
+                                                Parameter pcat = null;
+                                                Parameter pcode = null;
                                                 if (e1.Id != id && doc.GetElement(id) is Element e2)
                                                 {
-                                                    pa = e2.GetParameter2(ListOfParameters.Get.RoomCategoryRenewed.Guid);
-                                                    pc = e2.GetParameter2(ListOfParameters.Get.RoomCodeRenewed.Guid);
+                                                    pcat = e2.GetParameter2(ListOfParameters.Get.RoomCategoryRenewed.Guid);
+                                                    pcode = e2.GetParameter2(ListOfParameters.Get.RoomCodeRenewed.Guid);
                                                 }
                                                 else
                                                 {
-                                                    pa = p_category;
-                                                    pc = p_code;
+                                                    pcat = p_category;
+                                                    pcode = p_code;
                                                 }
-                                                pc?.Set(code);
-                                                pa?.Set(value);
+                                                pcode?.Set(code);
+                                                pcat?.Set(value);
                                             }
                                         }
                                     }
@@ -147,16 +147,16 @@ namespace Zenvavan.TalvaVel.Application
                                     {
                                         foreach (ElementId id in ids)
                                         {
-                                            Parameter pc = null;
+                                            Parameter pcat = null;
                                             if (e1.Id != id && doc.GetElement(id) is Element e2)
                                             {
-                                                pc = e2.GetParameter2(ListOfParameters.Get.RoomCategoryRenewed.Guid);
+                                                pcat = e2.GetParameter2(ListOfParameters.Get.RoomCategoryRenewed.Guid);
                                             }
                                             else
                                             {
-                                                pc = p_category;
+                                                pcat = p_category;
                                             }
-                                            pc?.Set(value);
+                                            pcat?.Set(value);
                                         }
                                     }
                                     if (vm_area != null)
