@@ -75,8 +75,8 @@ namespace Zenvavan.TalvaVel.Application
                         var newdoc = e.Document;
                         if (newdoc == null)
                             return;
-                        var docprev = e.PreviousActiveView;
-                        if (docprev != null && docprev.Document.GetHashCode() != newdoc.GetHashCode())
+                        var prevView = e.PreviousActiveView;
+                        if (prevView != null && prevView.Document.GetHashCode() != newdoc.GetHashCode())
                         {
                             if (e.Status == Autodesk.Revit.DB.Events.RevitAPIEventStatus.Succeeded)
                                 if (DockablePane.PaneIsRegistered(PageDockable.PaneId))
@@ -86,7 +86,7 @@ namespace Zenvavan.TalvaVel.Application
                                         p.Hide();
                                 }
                         }
-                        else if (docprev == null)
+                        else if (prevView == null)
                         {
                             CheckVersion();
                             if (e.Status == Autodesk.Revit.DB.Events.RevitAPIEventStatus.Succeeded)
